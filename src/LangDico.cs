@@ -59,7 +59,7 @@ public class LangDico : MonoBehaviour
                 wordlines = textAsset.text.Split('\n');
                 firstline = wordlines[0].Split('\t');
                 numberLangs = firstline.Length - 1;
-                langDico = new string[wordlines.Length, numberLangs];
+                langDico = new string[wordlines.Length, numberLangs + 1];
                 numberExpressions = 0;
                 for (i = 1; i < wordlines.Length; i++)
                 {
@@ -68,19 +68,19 @@ public class LangDico : MonoBehaviour
                     // trailing newlines, are logged and skipped.
                     if (theline.Length == firstline.Length)
                     {
-                        for (j = 1; j <= numberLangs; j++)
+                        for (j = 0; j <= numberLangs; j++)
                         {
                             // In translations '$' marks a line break and stray carriage returns
-                            // are removed; the first language column is stored as written.
+                            // are removed; the key column is stored as written.
                             string thedata = theline[j].Replace('$', '\n');
                             thedata = thedata.Replace("\r", "");
-                            if (j > 1)
+                            if (j > 0)
                             {
-                                langDico[numberExpressions, j - 1] = thedata;
+                                langDico[numberExpressions, j] = thedata;
                             }
                             else
                             {
-                                langDico[numberExpressions, j - 1] = theline[j];
+                                langDico[numberExpressions, j] = theline[j];
                             }
                         }
                         numberExpressions++;

@@ -141,7 +141,7 @@ public class textAdjust : MonoBehaviour
         // The parent is a mainAdjust ancestor, or failing that the screen, or the direct parent's
         // meshAdjustNew, or a parent textAdjust; with none of these the method returns without
         // moving anything.
-        if (theParent == spriteAdjust.imageParent.MainAdjust)
+        if (theParent == spriteAdjust.imageParent.FullScreen)
         {
             halfScreenSize = CS1.myLD.RealScreenSize;
             ovect = Vector3.zero;
