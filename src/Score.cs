@@ -194,7 +194,7 @@ public class Score : MonoBehaviour
         myLastEquipe.TextDico = CS1.myWC.myQuestions.theLastTeam;
 
         // Seconds left in the round, used only when every word was found.
-        float RestTime = CS1.myWC.timePerRound - CS1.myWC.myQuestions.curTime;
+        float RestTime = CS1.myWC.myQuestions.curTime;
         string TimeStr = "";
 
         string myLine;
