@@ -388,8 +388,8 @@ public static class Scene
         area.myMargin = new Vector2(0.5f, 0.5f);
         area.mySize = new Vector2(0.95f, 0.95f);
         Title("RulesTitle", w, "$RulesTitle");
-        rtlTextAdjust text = Text("RulesText", w, "$RulesText", 0.05f, 0.13f, 0.9f, 0.7f, false, 10, spriteAdjust.imagePos.LeftUp);
-        text.GetComponent<RTLTextMeshPro3D>().fontSizeMin = 24f;
+        rtlTextAdjust text = Text("RulesText", w, "$RulesText", 0.05f, 0.13f, 0.9f, 0.65f, false, 10, spriteAdjust.imagePos.LeftUp);
+        text.GetComponent<RTLTextMeshPro3D>().fontSizeMin = 32f;
         var slide = text.gameObject.AddComponent<TextSlideControl>();
         slide.refDico = "$RulesText";
         slide.myText = text;
