@@ -364,6 +364,7 @@ public class Questions : MonoBehaviour {
             mySuccess[iword]=3;
             myWordText.TextDico=CS1.myWC.GetDicoWord(myWords[iword]);
             myWordNumber.TextDico=(iword+1).ToString() + "/" + CS1.myWC.numberWordPerRound.ToString();
+            myWordTextDisplayControl.SetWord();
         }
         // Speaks whatever is shown, including the previous word when none remained.
         mySpeak.Speak(myWordText.TextDico);
