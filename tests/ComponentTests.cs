@@ -1,0 +1,187 @@
+using System.IO;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 19 and 20: the other components of the scene and the Hebrew helpers.</summary>
+public class ComponentTests
+{
+    static Game Extras() => new Game().Run("click MainExtras");
+
+    [Fact]
+    public void CylinderSpinsAndPagesShowTheFirst()
+    {
+        using var game = Extras();
+        Transform cylinder = Commands.Find("ExtrasCylinder").transform;
+        float before = cylinder.localEulerAngles.x;
+        game.Run("wait 0.5");
+        Assert.Equal(180f, cylinder.localEulerAngles.x - before, 1);
+        Assert.Equal(-90f, cylinder.localEulerAngles.z);
+        string screen = game.Show();
+        Assert.Contains("ExtrasPage1: Rules", screen);
+        Assert.DoesNotContain("ExtrasPage2", screen);
+    }
+
+    [Fact]
+    public void ColourButtonsBalanceTheBrightnessAndTheListWraps()
+    {
+        using var game = Extras();
+        SpriteRenderer swatch = Game.Find<SpriteRenderer>("ExtrasSwatch");
+        game.Run("click ExtrasListColour");
+        Assert.Equal(210f / 256, swatch.color.grayscale, 4);
+        Assert.Equal(1f, swatch.color.a);
+        var list = Game.Find<RandomColorProcess>("ExtrasListColour");
+        for (int i = 1; i < 23; i++) list.ChangeColor();
+        Assert.Equal(0, list.iList);
+        game.Run("click ExtrasRandomColour");
+        Assert.True(swatch.color.grayscale <= 210f / 256 + 1e-4);
+        Game.Find<RandomColorProcess>("ExtrasRandomColour").MeanValue210 = 0;
+        game.Run("click ExtrasRandomColour");
+        Assert.NotEqual(210f / 256, swatch.color.grayscale, 4);
+    }
+
+    [Fact]
+    public void UiLabelsFollowTheLanguage()
+    {
+        using var game = Extras();
+        Assert.Contains("ExtrasTranslatedText: Guess the word", game.Show());
+        Assert.Contains("ExtrasUiLabel: Words", game.Show());
+        Assert.Contains("ExtrasNoteLabel: Player names", game.Show());
+        CS1.myWC.theLang = 4;
+        CS1.myLD.StartUpdate();
+        game.Play.Settle();
+        Assert.Contains("ExtrasTranslatedText: Errate das Wort", game.Show());
+        Assert.Contains("ExtrasUiLabel: Wörter", game.Show());
+        Assert.Contains("ExtrasNoteLabel: Spielernamen", game.Show());
+    }
+
+    [Fact]
+    public void DropdownSampleReportsTheValues()
+    {
+        using var game = Extras();
+        game.Run("click ExtrasSampleButton");
+        Assert.Contains("ExtrasSampleText: Error: Please make a selection", game.Show());
+        game.Run("click ExtrasSampleA", "click ExtrasSampleB", "click ExtrasSampleB", "click ExtrasSampleButton");
+        Assert.Contains("ExtrasSampleText: Selected values: / 1 - 1", game.Show());
+    }
+
+    [Fact]
+    public void ImageLedsAreSpacedOverThePanelAndCountDown()
+    {
+        using var game = Extras();
+        game.Run("click ExtrasLedsUIInit");
+        var leds = Game.Find<LedControlUI>("ExtrasLedsUI");
+        Assert.Equal(new[] { 120f, 60f, 0f, -60f, -120f }, leds.mySprites.Select(l => l.transform.localPosition.x));
+        Assert.Contains("ExtrasLedsUICount: 5", game.Show());
+        game.Run("click ExtrasLedsUIPanel");
+        Assert.Equal("LedOn", leds.mySprites[4].sprite.name);
+    }
+
+    [Fact]
+    public void ImageLedsEndTheProposalsOnTheLastClick()
+    {
+        using var game = new Game();
+        game.Run("click MainPlay", "click PlayMode", "click PlayModeItem(Clone)", "click PlayStart", "click QStart");
+        var leds = Host.Objects.First(g => g.name == "ExtrasLedsUI").GetComponent<LedControlUI>();
+        leds.InitLeds(2);
+        leds.OnClickLedPanel();
+        leds.OnClickLedPanel();
+        Assert.Equal(new[] { "LedOff", "LedOff" }, leds.mySprites.Select(l => l.sprite.name));
+        Assert.False(leds.IsRemaining());
+        leds.OnClickLedPanel();
+        Assert.Equal(WindowsController.TypeWindows.Question, CS1.myWC.window);
+        Assert.EndsWith("sound: end\n", game.Output.ToString());
+    }
+
+    [Fact]
+    public void TimedTextClearsAfterThreeSeconds()
+    {
+        using var game = Extras();
+        Assert.Contains("ExtrasTimed: Settings saved", game.Show());
+        game.Run("wait 2.5");
+        Assert.Contains("ExtrasTimed", game.Show());
+        game.Run("wait 0.6");
+        Assert.DoesNotContain("ExtrasTimed", game.Show());
+        game.Run("click ExtrasBack", "click MainExtras");
+        Assert.DoesNotContain("ExtrasTimed", game.Show());
+    }
+
+    [Fact]
+    public void EnglishListPresetsTogglesFrequencyAndDraws()
+    {
+        using var game = Extras();
+        game.Run("click ExtrasEnglish");
+        var en = Game.Find<DisplayWordsEn>("English");
+        Assert.Equal(en.myWords.Length, en.count);
+        game.Run("click EnFilter");
+        Assert.Equal(2400f, en.frequencyEn, 1);
+        Assert.Equal(36, en.count);
+        game.Run("click EnFilter", "click EnFilter");
+        Assert.Equal((55f, true, 21), (en.frequencyEn, en.IsAnimalEn, en.count));
+        game.Run("click EnVerb");
+        Assert.Equal((true, true, false), (en.IsNounEn, en.IsVerbEn, en.IsAnimalEn));
+        game.Run("click EnFrequency 0.5");
+        Assert.Equal(1000f, en.frequencyEn, 1);
+        Assert.Contains("EnFrequencyText: Frequency 1000", game.Show());
+        int[] drawn = en.GetRandomWord(en.count);
+        Assert.Equal(en.count, drawn.Distinct().Count());
+        game.Run("click EnOK");
+        Assert.Equal(WindowsController.TypeWindows.Main, CS1.myWC.window);
+        Assert.Null(GameObject.Find("Extras"));
+    }
+
+    [Fact]
+    public void EnglishThresholdIsStrict()
+    {
+        using var game = Extras();
+        game.Run("click ExtrasEnglish");
+        var en = Game.Find<DisplayWordsEn>("English");
+        en.frequencyEn = 3000;
+        en.DoDisplay();
+        Assert.DoesNotContain(en.myFilteredWords.Take(en.count), i => en.myWords[i].Name == "cat");
+        Assert.Contains(en.myFilteredWords.Take(en.count), i => en.myWords[i].Name == "horse");
+    }
+
+    [Fact]
+    public void SiteLinksOpen()
+    {
+        using var game = new Game();
+        game.Run("click MainSite", "click MainPrivacy");
+        Assert.Contains("open link: https://games.example/index.html\nopen link: https://games.example/PasswordPrivacyPolicy.php", game.Output.ToString());
+    }
+
+    [Fact]
+    public void Utf8AnalysisFileIsMadeInTheDataFolder()
+    {
+        using var game = new Game();
+        CS1.myLD.InitAnalyzeUtf8Bytes();
+        CS1.myLD.CloseAnalyzeUtf8Bytes();
+        Assert.Equal(new byte[] { 0xEF, 0xBB, 0xBF }, File.ReadAllBytes(Path.Combine(game.Folder, "AnalyzeUtf8Bytes-LangDico.txt")));
+    }
+
+    static TextMeshPro Line(string text)
+    {
+        var tmp = new GameObject("line", typeof(RectTransform)).AddComponent<TextMeshPro>();
+        tmp.text = text;
+        tmp.ForceMeshUpdate();
+        return tmp;
+    }
+
+    [Fact]
+    public void MixedHebrewAndLatinLinesComeOutInVisualOrder()
+    {
+        var text = new GameObject("text").AddComponent<textAdjust>();
+        var rtl = new GameObject("rtl").AddComponent<rtlTextAdjust>();
+        Assert.True(text.IsHebrewInText("abc ש") && rtl.IsHebrewInText("ש"));
+        Assert.False(text.IsHebrewInText("abc") || rtl.IsHebrewInText("abc"));
+        TextMeshPro latinFirst = Line("שלום world"), hebrewFirst = Line("שלום עולם גדול hi");
+        text.UpdateForHebrew(latinFirst);
+        rtl.UpdateForHebrew(hebrewFirst);
+        Assert.Equal("םולש world ", latinFirst.text);
+        Assert.Equal("hi לודג םלוע םולש  ", hebrewFirst.text);
+        TextMeshPro again = Line("שלום world");
+        rtl.UpdateForHebrew(again);
+        Assert.Equal(latinFirst.text, again.text);
+    }
+}
