@@ -190,7 +190,7 @@ public class Commands
         || (g.GetComponent<textAdjust>()?.myEvent.listenerCount ?? 0) > 0
         || (g.GetComponent<textAdjustUI>()?.myEvent.listenerCount ?? 0) > 0
         || g.GetComponent<Selectable>() != null || g.GetComponent<TMP_Dropdown>() != null || g.GetComponent<TMP_InputField>() != null
-        || g.transform.parent?.GetComponent<Slider100ControlNew>()?.myBar?.gameObject == g;
+        || g.transform.parent?.GetComponent<Slider100ControlNew>() is Slider100ControlNew slider && slider.myBar?.gameObject == g && !slider.IsNoInput;
 
     static string TextOf(GameObject g) => string.IsNullOrWhiteSpace(g.GetComponent<TMP_Text>()?.text) ? null : g.GetComponent<TMP_Text>().text.Replace("\n", " / ");
 

@@ -65,6 +65,16 @@ public class StartTests
     }
 
     [Fact]
+    public void PlayOutsideEnglishOpensScoreWhoseOkLeadsToTheNewGameWindow()
+    {
+        using var game = new Game("fr-FR");
+        game.Run("click MainPlay");
+        Assert.Equal(WindowsController.TypeWindows.Score, CS1.myWC.window);
+        game.Run("click ScoreOK");
+        Assert.Equal(WindowsController.TypeWindows.MotPasse, CS1.myWC.window);
+    }
+
+    [Fact]
     public void LanguageRelabelsTheTextsAndReloadsTheWordsAndTheFirstStartTakesTheSystemLanguage()
     {
         using (var game = new Game())
