@@ -16,7 +16,6 @@ public static class Program
 {
     public static int Main()
     {
-        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture;
         Console.OutputEncoding = Encoding.UTF8;
         Commands game = Commands.Start();
         string line;

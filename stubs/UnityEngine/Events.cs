@@ -19,7 +19,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
         public override int listenerCount => listeners.Count;
@@ -45,7 +44,6 @@ namespace UnityEngine.UI
     public class Graphic : MonoBehaviour, INeedsRect
     {
         public Color color = Color.white;
-        public RectTransform rectTransform => (RectTransform)transform;
     }
 
     public class Image : Graphic

@@ -48,7 +48,6 @@ namespace UnityEngine
                 localPosition = new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
             }
         }
-        public Vector3 eulerAngles { get => localEulerAngles; set => localEulerAngles = value; }
     }
 
     public class RectTransform : Transform

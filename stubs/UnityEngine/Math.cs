@@ -94,8 +94,6 @@ namespace UnityEngine
         public float yMin => y;
         public float xMax => x + width;
         public float yMax => y + height;
-        public Vector2 size => new Vector2(width, height);
-        public Vector2 center => new Vector2(x + width / 2, y + height / 2);
     }
 
     public struct Bounds
@@ -120,7 +118,6 @@ namespace UnityEngine
         public static float Abs(float v) => Math.Abs(v);
         public static int Abs(int v) => Math.Abs(v);
         public static float Min(float a, float b) => a < b ? a : b;
-        public static float Max(float a, float b) => a > b ? a : b;
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0f, 1f);
@@ -129,7 +126,6 @@ namespace UnityEngine
         public static float Log(float f) => (float)Math.Log(f);
         public static float Exp(float f) => (float)Math.Exp(f);
         public static float Cos(float f) => (float)Math.Cos(f);
-        public static float Sin(float f) => (float)Math.Sin(f);
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
     }
 
@@ -140,7 +136,6 @@ namespace UnityEngine
         /// <summary>The top is excluded, as in Unity.</summary>
         public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
         public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
-        public static float value => (float)random.NextDouble();
     }
 
     public static class ColorUtility

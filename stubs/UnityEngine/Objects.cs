@@ -47,13 +47,9 @@ namespace UnityEngine
             go.transform.position = position;
             return clone;
         }
-        public static T Instantiate<T>(T original) where T : Object => Cloner.Clone(original);
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject, new() => new T();
-    }
+    public class ScriptableObject : Object { }
 
     public class GameObject : Object
     {
@@ -62,7 +58,6 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public GameObject gameObject => this;
 
-        public GameObject() : this("GameObject") { }
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
@@ -136,7 +131,6 @@ namespace UnityEngine
             list.AddRange(t.gameObject.GetComponents<T>());
             foreach (Transform child in t.children.ToArray()) Collect(child, list, includeInactive, false);
         }
-        public T GetComponentInParent<T>(bool includeInactive = false) => GetComponentsInParent<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInParent<T>(bool includeInactive = false)
         {
             var list = new List<T>();
@@ -160,11 +154,8 @@ namespace UnityEngine
         public Transform transform => m_GameObject.transform;
         public override string name { get => m_GameObject.name; set => m_GameObject.name = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type t) => gameObject.GetComponent(t);
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>(bool includeInactive = false) => gameObject.GetComponentInParent<T>(includeInactive);
         public T[] GetComponentsInParent<T>(bool includeInactive = false) => gameObject.GetComponentsInParent<T>(includeInactive);
     }
 
@@ -172,7 +163,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         internal bool m_Started;
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     public class Coroutine
@@ -184,7 +174,6 @@ namespace UnityEngine
     public class AsyncOperation
     {
         public bool isDone { get; internal set; } = true;
-        public float progress => isDone ? 1f : 0f;
     }
 
     public class MonoBehaviour : Behaviour
@@ -195,8 +184,6 @@ namespace UnityEngine
             if (Host.Step(c)) Host.coroutines.Add(c);
             return c;
         }
-        public void StopAllCoroutines() => Host.coroutines.RemoveAll(c => c.owner == this);
-        public static void print(object message) => Debug.Log(message);
     }
 
     /// <summary>What Unity's serializer does to a component's fields: defaults for new ones, copies for clones.</summary>

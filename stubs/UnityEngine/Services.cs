@@ -9,14 +9,14 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, LeftControl, RightControl, LeftShift, RightShift }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, OSXPlayer, Android, IPhonePlayer }
-    public enum UserAuthorization { WebCam = 1, Microphone = 2 }
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum KeyCode { LeftControl, RightControl, LeftShift, RightShift }
+    public enum TouchPhase { Began, Stationary, Ended }
+    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
+    public enum UserAuthorization { WebCam = 1 }
+    public enum TextureFormat { RGBA32 = 4 }
     public enum SystemLanguage
     {
-        Belarusian, Dutch, English, French, German, Hebrew, Italian, Moldavian, Polish, Portuguese,
+        Belarusian, Dutch, English, French, German, Italian, Moldavian, Polish, Portuguese,
         Russian, Spanish, Ukrainian, Unknown
     }
 
@@ -42,7 +42,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; set; }
         public static string inputString { get; set; } = "";
         public static Touch[] touches { get; set; } = new Touch[0];
-        public static int touchCount => touches.Length;
         public static bool simulateMouseWithTouches { get; set; } = true;
 
         public static void SetMouseButton(int button, bool pressed) => held[button] = pressed;
@@ -76,10 +75,9 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         internal static readonly List<Camera> all = new List<Camera>();
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public Camera() { all.Add(this); }
-        public static Camera main => all.FirstOrDefault(c => !c.m_Destroyed && c.isActiveAndEnabled);
+        public static Camera main => all.FirstOrDefault(c => !c.m_Destroyed && c.enabled && c.gameObject.activeInHierarchy);
         public float aspect => (float)Screen.width / Screen.height;
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -100,7 +98,6 @@ namespace UnityEngine
     {
         public TextAsset(string text) { this.text = text; }
         public string text { get; }
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
     }
 
     public static class Resources
@@ -149,7 +146,6 @@ namespace UnityEngine
                     case "ru": return SystemLanguage.Russian;
                     case "uk": return SystemLanguage.Ukrainian;
                     case "be": return SystemLanguage.Belarusian;
-                    case "he": return SystemLanguage.Hebrew;
                     default: return SystemLanguage.Unknown;
                 }
             }
@@ -245,7 +241,6 @@ namespace UnityEngine
     public class WebCamTexture : Texture
     {
         public static WebCamDevice[] devices { get; set; } = { new WebCamDevice { name = "Front camera", isFrontFacing = true } };
-        public string deviceName { get; }
         public bool isPlaying { get; private set; }
         public int videoRotationAngle => 0;
         public bool videoVerticallyMirrored => false;
@@ -253,7 +248,6 @@ namespace UnityEngine
 
         public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS)
         {
-            this.deviceName = deviceName;
             width = requestedWidth; height = requestedHeight;
         }
         public void Play() => isPlaying = true;
@@ -272,8 +266,6 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
         public Bounds bounds { get; private set; }
 
@@ -281,7 +273,7 @@ namespace UnityEngine
         {
             Vector3 size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0);
             Vector3 center = new Vector3((0.5f - pivot.x) * size.x, (0.5f - pivot.y) * size.y, 0);
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, bounds = new Bounds(center, size) };
+            return new Sprite { texture = texture, pixelsPerUnit = pixelsPerUnit, bounds = new Bounds(center, size) };
         }
     }
 
@@ -295,7 +287,7 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
+        public bool flipY;
 
         /// <summary>The sprite's bounds scaled by the lossy scale around the object's position (no rotation).</summary>
         public override Bounds bounds

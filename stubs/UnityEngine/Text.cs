@@ -7,13 +7,12 @@ using UnityEngine.Events;
 
 namespace TMPro
 {
-    public enum HorizontalAlignmentOptions { Left = 1, Center = 2, Right = 4, Justified = 8 }
+    public enum HorizontalAlignmentOptions { Left = 1, Center = 2, Right = 4 }
     public enum VerticalAlignmentOptions { Top = 256, Middle = 512, Bottom = 1024 }
 
     public struct TMP_CharacterInfo
     {
         public char character;
-        public int lineNumber;
         public Vector3 bottomLeft;
     }
 
@@ -76,7 +75,7 @@ namespace TMPro
                 if (!end)
                     info.characterInfo[i] = new TMP_CharacterInfo
                     {
-                        character = c, lineNumber = line,
+                        character = c,
                         bottomLeft = new Vector3(-box.x / 2 + column * CharWidth * fontSize, box.y / 2 - (line + 1) * LineHeight * fontSize, 0)
                     };
                 if (char.IsWhiteSpace(c))
