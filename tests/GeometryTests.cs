@@ -13,9 +13,8 @@ public class GeometryTests
         r = new CRect(0, 0, 10, 4);
         r.SetSquare();
         Assert.Equal((3f, 0f, 7f, 4f), (r.left, r.top, r.right, r.bottom));
-        var size = new CSize(new CPoint(3, 4));
-        Assert.Equal((3f, 4f), (size.cx, size.cy));
-        Assert.Equal(new Vector2(10, 4), new CRect(0, 0, 10, 4).Size());
+        r.SizeFactorXY(2, 0.5f);
+        Assert.Equal((1f, 1f, 9f, 3f), (r.left, r.top, r.right, r.bottom));
     }
 
     [Fact]

@@ -68,7 +68,9 @@ public class RoundTests
         game.Run("click MainPlay", "click PlayStart", "click QStart", "click QOK", "wait 1", "click QOK", "wait 1", "click QOK");
         string screen = game.Show();
         string[] words = CS1.myWC.myQuestions.myWords.Select(CS1.myWC.GetDicoWord).ToArray();
-        Assert.Contains("ScoreResult: Found: " + string.Join(", ", words) + " /  / Well done, with 4", screen);
+        float left = CS1.myWC.myQuestions.curTime;
+        Assert.InRange(left, 45f, 47f);
+        Assert.Contains("ScoreResult: Found: " + string.Join(", ", words) + " /  / Well done, with " + left.ToString("F0") + " seconds to spare", screen);
         Assert.Contains("ScorePoints: Team Player1, Player2 : 3 points", screen);
         Assert.Contains("ScoreFinal: Interim score", screen);
         Assert.Contains("PodiumPoints: 3", screen);
