@@ -41,7 +41,7 @@ namespace UnityEngine.UI
 {
     using UnityEngine.Events;
 
-    public class Graphic : MonoBehaviour, INeedsRect
+    public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
     }
@@ -56,7 +56,7 @@ namespace UnityEngine.UI
         public Texture texture;
     }
 
-    public class Selectable : MonoBehaviour, INeedsRect { }
+    public class Selectable : MonoBehaviour { }
 
     public class Button : Selectable
     {

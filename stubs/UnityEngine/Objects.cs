@@ -55,7 +55,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool m_Active = true;
-        public Transform transform { get; private set; }
+        public Transform transform { get; }
         public GameObject gameObject => this;
 
         public GameObject(string name, params Type[] types)
@@ -64,7 +64,6 @@ namespace UnityEngine
             Host.allObjects.Add(this);
             transform = types.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
             Attach(transform);
-            foreach (Type t in types) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
         }
 
         void Attach(Component c)
@@ -73,28 +72,9 @@ namespace UnityEngine
             components.Add(c);
         }
 
-        internal void UseRectTransform()
-        {
-            if (transform is RectTransform) return;
-            var rt = new RectTransform();
-            rt.CopyPlacement(transform);
-            Transform old = transform;
-            Transform parent = old.parent;
-            int index = parent != null ? parent.children.IndexOf(old) : -1;
-            foreach (Transform child in old.children) child.m_Parent = rt;
-            rt.children.AddRange(old.children);
-            rt.m_Parent = parent;
-            if (parent != null) parent.children[index] = rt;
-            components[components.IndexOf(old)] = rt;
-            rt.gameObject = this;
-            transform = rt;
-        }
-
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type t)
         {
-            if (t == typeof(RectTransform)) { UseRectTransform(); return transform; }
-            if (typeof(INeedsRect).IsAssignableFrom(t)) UseRectTransform();
             var c = (Component)Activator.CreateInstance(t, true);
             Serialization.ApplyDefaults(c);
             Attach(c);
@@ -143,9 +123,6 @@ namespace UnityEngine
         public static GameObject Find(string name) =>
             Host.allObjects.FirstOrDefault(g => !g.m_Destroyed && g.name == name && g.activeInHierarchy);
     }
-
-    /// <summary>Components that Unity places on a RectTransform (texts and UI controls).</summary>
-    public interface INeedsRect { }
 
     public class Component : Object
     {

@@ -34,7 +34,7 @@ namespace TMPro
         public TMP_LineInfo[] lineInfo = new TMP_LineInfo[0];
     }
 
-    public class TMP_Text : MonoBehaviour, INeedsRect
+    public class TMP_Text : MonoBehaviour
     {
         /// <summary>Height of a line and width of a character per point of font size, in local units.</summary>
         public const float LineHeight = 0.02f, CharWidth = 0.012f;
@@ -102,7 +102,7 @@ namespace TMPro
     public class TextMeshProUGUI : TMP_Text { }
 
     /// <summary>Setting text to a new value calls onValueChanged, as in TextMeshPro; the end of an edit calls onEndEdit.</summary>
-    public class TMP_InputField : MonoBehaviour, INeedsRect
+    public class TMP_InputField : MonoBehaviour
     {
         [SerializeField] string m_Text = "";
         public UnityEvent<string> onValueChanged = new UnityEvent<string>();
@@ -114,7 +114,7 @@ namespace TMPro
         }
     }
 
-    public class TMP_Dropdown : MonoBehaviour, INeedsRect
+    public class TMP_Dropdown : MonoBehaviour
     {
         [Serializable]
         public class OptionData
