@@ -506,8 +506,6 @@ public static class Scene
         pager.Slider2 = Text("ExtrasPage2", pages.transform, "$BtnWords", 0.35f, 0.25f, 0.15f, 0.05f).gameObject;
         pager.Slider3 = Text("ExtrasPage3", pages.transform, "$BtnPlayers", 0.35f, 0.25f, 0.15f, 0.05f).gameObject;
         pager.Tab = pages;
-        pager.Left = Node("ExtrasPagesLeft", pages.transform);
-        pager.Right = Node("ExtrasPagesRight", pages.transform);
 
         GameObject translated = Node("ExtrasTranslated", w, true);
         translated.AddComponent<TranslatorController>().TMP = "$MainTitle";

@@ -144,12 +144,14 @@ public class Questions : MonoBehaviour {
         // Once play has started this button cancels; in proposal mode it goes to the score screen
         // when no LEDs remain.
         if (IsTimeRunning) {
+            IsTimeRunning=false;
             CS1.myWC.SetWindow(WindowsController.TypeWindows.MotPasse);
         } else if (IsProposalRunning) {
             if (myLedControl.nLeds>0) {
                 CS1.myWC.SetWindow(WindowsController.TypeWindows.MotPasse);
             } else {
                 CS1.myWC.SetWindow(WindowsController.TypeWindows.Score);
+                CS1.myWC.myScore.InitScore();
             }
         } else {
             InitQuestion();

@@ -451,7 +451,7 @@ public class SnapShotController : MonoBehaviour
     public void CopyCameraToPlayer(int i)
     {
         thePlayer = i;
-        Texture2D source = CopyRotateBrightnessFlipY(texture2D, cameraRotation, brightnessFactor, cameraFlipY);
+        Texture2D source = CopyRotateBrightnessFlipY(texture2D, cameraRotation, 0f, cameraFlipY);
         Sprite newSprite = Sprite.Create(source, new Rect(0f, 0f, source.width, source.height), Vector2.one * 0.5f, 100f);
         if (playersRenderer[thePlayer] != null)
         {

@@ -164,6 +164,7 @@ public class WindowsController : MonoBehaviour
         // Cycles through the loaded themes and wraps back to the first.
         if (colVersion >= myColorList.Length) {colVersion = 0;}
         myColorNumber.TextDico = colVersion.ToString();
+        SaveConf();
 		CS1.myLD.StartUpdate(true);
 	}
 

@@ -34,11 +34,16 @@ public class ComponentTests
         var list = Game.Find<RandomColorProcess>("ExtrasListColour");
         for (int i = 1; i < 23; i++) list.ChangeColor();
         Assert.Equal(0, list.iList);
+        Random.InitState(7);
+        Color raw = new Color(Random.Range(0f, 1f), Random.Range(0f, 1f), Random.Range(0f, 1f));
+        float k = 210f / 256 / raw.grayscale;
+        Random.InitState(7);
         game.Run("click ExtrasRandomColour");
-        Assert.True(swatch.color.grayscale <= 210f / 256 + 1e-4);
+        Assert.Equal(new Color(System.Math.Min(raw.r * k, 1), System.Math.Min(raw.g * k, 1), System.Math.Min(raw.b * k, 1)).ToString(), swatch.color.ToString());
         Game.Find<RandomColorProcess>("ExtrasRandomColour").MeanValue210 = 0;
+        Random.InitState(7);
         game.Run("click ExtrasRandomColour");
-        Assert.NotEqual(210f / 256, swatch.color.grayscale, 4);
+        Assert.Equal(raw, swatch.color);
     }
 
     [Fact]
@@ -67,7 +72,7 @@ public class ComponentTests
     }
 
     [Fact]
-    public void ImageLedsAreSpacedOverThePanelAndCountDown()
+    public void ImageLedsAreSpacedOverThePanelAndStayOnOutsideAProposalRound()
     {
         using var game = Extras();
         game.Run("click ExtrasLedsUIInit");
@@ -82,14 +87,15 @@ public class ComponentTests
     public void ImageLedsEndTheProposalsOnTheLastClick()
     {
         using var game = new Game();
-        game.Run("click MainPlay", "click PlayMode", "click PlayModeItem(Clone)", "click PlayStart", "click QStart");
-        var leds = Host.Objects.First(g => g.name == "ExtrasLedsUI").GetComponent<LedControlUI>();
+        game.Run("click MainPlay", "click PlayMode", "click PlayModeItem(Clone)", "click PlayStart", "click QStart", "click QStart", "click PlayBack", "click MainExtras");
+        var leds = Game.Find<LedControlUI>("ExtrasLedsUI");
         leds.InitLeds(2);
         leds.OnClickLedPanel();
         leds.OnClickLedPanel();
         Assert.Equal(new[] { "LedOff", "LedOff" }, leds.mySprites.Select(l => l.sprite.name));
         Assert.False(leds.IsRemaining());
-        leds.OnClickLedPanel();
+        Assert.NotEqual(WindowsController.TypeWindows.Question, CS1.myWC.window);
+        game.Run("click ExtrasLedsUIPanel");
         Assert.Equal(WindowsController.TypeWindows.Question, CS1.myWC.window);
         Assert.EndsWith("sound: end\n", game.Output.ToString());
     }

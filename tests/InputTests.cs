@@ -66,7 +66,7 @@ public class InputTests
     public void SecondFingerSendsTheForcedReleaseOnce()
     {
         using var game = new Game();
-        Touch Finger(int id, TouchPhase phase) => new Touch { fingerId = id, position = new Vector2(20 + id, 20), phase = phase };
+        Touch Finger(int id, TouchPhase phase) => new Touch { position = new Vector2(20 + id, 20), phase = phase };
         foreach (Touch[] touches in new[]
         {
             new[] { Finger(0, TouchPhase.Began) },

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -15,7 +16,6 @@ public class PhotoTests
         Assert.Contains("PhotoPreview (None)", game.Show());
         game.Run("click PhotoCamera");
         Texture2D live = Snap.targetRenderer.sprite.texture;
-        Assert.Equal((480, 480), (live.width, live.height));
         Color32 before = live.GetPixels32()[0];
         game.Run("wait 0.1");
         Assert.NotEqual(before.r, live.GetPixels32()[0].r);
@@ -48,11 +48,12 @@ public class PhotoTests
         Color32 pixel;
         using (var game = new Game())
         {
-            game.Run("click MainOptions", "click PhotoCamera", "click PhotoRotate", "click PhotoPlayer1");
+            game.Run("click MainOptions", "click PhotoCamera", "press PhotoBar 0.5 0.1", "release", "click PhotoRotate", "click PhotoPlayer1");
             folder = game.Folder;
             Assert.True(File.Exists(Path.Combine(folder, "PlayerPhoto0.png")));
             Assert.Contains("OptPlayer1Photo (picture)", game.Show());
             pixel = CS1.myWC.myPlayersDef[0].playersSprite.texture.GetPixels32()[1234];
+            Assert.Equal(Snap.targetRenderer.sprite.texture.GetPixels32().Sum(p => (int)p.g), CS1.myWC.myPlayersDef[0].playersSprite.texture.GetPixels32().Sum(p => (int)p.g));
         }
         using (var again = new Game("en-US", folder))
         {

@@ -45,6 +45,10 @@ public class RoundTests
         Assert.Equal(6, Count(game, "proposal"));
         game.Run("click QLeds");
         Assert.Equal(WindowsController.TypeWindows.Score, CS1.myWC.window);
+        game.Run("click ScoreOK", "click QStart");
+        for (int i = 0; i < 6; i++) game.Run("click QLeds");
+        game.Run("click QStart");
+        Assert.Contains("ScoreTitle: Score (2/2)", game.Show());
     }
 
     [Fact]
@@ -85,6 +89,8 @@ public class RoundTests
         Assert.Equal(WindowsController.TypeWindows.MotPasse, CS1.myWC.window);
         game.Run("click PlayStart", "click QStart", "click QStart");
         Assert.Equal(WindowsController.TypeWindows.MotPasse, CS1.myWC.window);
+        game.Run("wait 55");
+        Assert.Equal((WindowsController.TypeWindows.MotPasse, 1), (CS1.myWC.window, Count(game, "end")));
     }
 
     [Fact]

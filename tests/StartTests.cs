@@ -38,7 +38,8 @@ public class StartTests
     [Fact]
     public void DamagedSettingsKeepWhatWasReadBeforeTheFault()
     {
-        string folder = new Game().Folder;
+        string folder;
+        using (var first = new Game()) folder = first.Folder;
         string file = Path.Combine(folder, "MotDePassePELSATO.txt");
         string[] lines = File.ReadAllLines(file);
         lines[1] = "4";
@@ -61,6 +62,7 @@ public class StartTests
             game.Run("click " + back);
             Assert.Equal(WindowsController.TypeWindows.Main, CS1.myWC.window);
         }
+        Assert.DoesNotContain("open link:", game.Output.ToString());
         Assert.False(game.Play.Run("click MainQuit"));
     }
 
@@ -102,6 +104,7 @@ public class StartTests
         game.Run("click OptColourNext");
         Assert.Equal(0, CS1.myWC.colVersion);
         Assert.Contains("OptColourNumber: 0", game.Show());
+        Assert.Equal("0", File.ReadAllLines(game.SettingsFile)[3]);
         Assert.Equal(CS1.myWC.myColorList[0].ColButtonText, Game.Find<TMPro.TMP_Text>("OptHomeLabel").color);
     }
 

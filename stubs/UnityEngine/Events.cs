@@ -30,7 +30,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
         public override int listenerCount => listeners.Count;
         internal override UnityEventBase Clone() => new UnityEvent<T0> { listeners = new List<UnityAction<T0>>(listeners) };

@@ -22,10 +22,10 @@ namespace UnityEngine
             localPosition = t.localPosition;
             localScale = t.localScale;
             localEulerAngles = t.localEulerAngles;
-            if (this is RectTransform rt && t is RectTransform st) { rt.sizeDelta = st.sizeDelta; rt.pivot = st.pivot; }
+            if (this is RectTransform rt && t is RectTransform st) rt.sizeDelta = st.sizeDelta;
         }
 
-        public Transform parent { get => m_Parent; set => SetParent(value, true); }
+        public Transform parent => m_Parent;
         public void SetParent(Transform p, bool worldPositionStays = true)
         {
             Vector3 world = position;
@@ -53,8 +53,7 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(1, 1);
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
+        public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
     }
 
     public static class Time
@@ -85,6 +84,7 @@ namespace UnityEngine
             QuitRequested = false;
             Time.time = 0; Time.frameCount = 0; Time.deltaTime = FrameTime;
             Input.Reset();
+            Screen.width = 1280; Screen.height = 720;
             Camera.all.Clear();
             WebCamTexture.devices = new[] { new WebCamDevice { name = "Front camera", isFrontFacing = true } };
         }
@@ -95,25 +95,32 @@ namespace UnityEngine
             Time.deltaTime = FrameTime;
             Time.frameCount++;
             Input.BeginFrame();
+            StartNew();
+            // Each pass runs over the behaviours live and started when it began: one switched on
+            // during a pass is started before the frame ends and updated from the next frame.
+            foreach (string message in new[] { "Update", "LateUpdate" })
+                foreach (Behaviour b in behaviours.Where(b => b.m_Started && Live(b)).ToArray())
+                    if (Live(b)) Send(b, message);
+            foreach (Coroutine c in coroutines.ToArray())
+                if (c.owner.m_Destroyed || !c.owner.gameObject.activeInHierarchy || !Step(c)) coroutines.Remove(c);
+            StartNew();
+            DestroyQueued();
+            Input.EndFrame();
+        }
+
+        static void StartNew()
+        {
             for (int i = 0; i < behaviours.Count; i++)
             {
                 Behaviour b = behaviours[i];
                 if (!b.m_Started && Live(b)) { b.m_Started = true; Send(b, "Start"); }
             }
-            foreach (string message in new[] { "Update", "LateUpdate" })
-                foreach (Behaviour b in behaviours.ToArray())
-                    if (b.m_Started && Live(b)) Send(b, message);
-            foreach (Coroutine c in coroutines.ToArray())
-                if (c.owner.m_Destroyed || !c.owner.gameObject.activeInHierarchy || !Step(c)) coroutines.Remove(c);
-            DestroyQueued();
-            Input.EndFrame();
         }
 
         static bool Live(Behaviour b) => !b.m_Destroyed && b.enabled && b.gameObject.activeInHierarchy;
 
         internal static bool Step(Coroutine c)
         {
-            if (c.routine.Current is AsyncOperation op && !op.isDone) return true;
             try { return c.routine.MoveNext(); }
             catch (Exception e) { Report(c.owner, "coroutine", e); return false; }
         }

@@ -56,7 +56,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool m_Active = true;
         public Transform transform { get; }
-        public GameObject gameObject => this;
 
         public GameObject(string name, params Type[] types)
         {
@@ -148,10 +147,7 @@ namespace UnityEngine
         internal MonoBehaviour owner;
     }
 
-    public class AsyncOperation
-    {
-        public bool isDone { get; internal set; } = true;
-    }
+    public class AsyncOperation { }
 
     public class MonoBehaviour : Behaviour
     {

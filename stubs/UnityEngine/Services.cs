@@ -1,6 +1,7 @@
 // Stand-in for Unity's services: Screen, Input (fed by the host), Camera, Resources, Application,
 // Debug, the speaker (AudioSource), sprites and their renderer, Texture2D with real PNG (through
-// BigGustave), the webcam device, and the empty SceneManagement and EventSystems namespaces.
+// BigGustave), the webcam device, an empty SceneManager (UnityEngine.SceneManagement) and an empty
+// EventSystem (UnityEngine.EventSystems), which give the scripts' using lines their namespaces.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -28,7 +29,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }
@@ -279,7 +279,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
@@ -317,10 +316,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public static class SceneManager
-    {
-        public static int sceneCount => 1;
-    }
+    public static class SceneManager { }
 }
 
 namespace UnityEngine.EventSystems
