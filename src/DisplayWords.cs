@@ -160,7 +160,7 @@ public class DisplayWords : MonoBehaviour
                 string[] s = wordlines[i + 1].Split('\t');
                 myWords[i].Name = s[0];
                 // An empty frequency counts as 0, so the word passes only when the threshold is 0.
-                myWords[i].Frequency = (s[2] == "") ? 0 : float.Parse(s[2]);
+                myWords[i].Frequency = (s[2] == "") ? 0 : float.Parse(s[2], System.Globalization.CultureInfo.InvariantCulture);
                 myWords[i].Type = GetType(s[1]);
                 // A column holding only the carriage return from a CRLF line ending counts as
                 // empty, so the last theme column works with Windows line endings.
@@ -343,7 +343,7 @@ public class DisplayWords : MonoBehaviour
                 }
                 else
                 {
-                    // Type None matches no case, so IsSelected keeps the previous word's value.
+                    // Type None matches no case and is not selected.
                     switch (myWords[i].Type)
                     {
                         case wordtype.Adjective:
@@ -369,6 +369,9 @@ public class DisplayWords : MonoBehaviour
                             break;
                         case wordtype.Verb:
                             IsSelected = HasVerb;
+                            break;
+                        default:
+                            IsSelected = false;
                             break;
                     }
                 }
@@ -449,6 +452,10 @@ public class DisplayWords : MonoBehaviour
         for(int j=0;j<curindex;j++)
         {
             myWords[myFilteredWords[select[j]]].HasBeenSelected = true;
+        }
+        if(curindex<count)
+        {
+            return GetNextAvailableIndex(curindex);
         }
         return index;
     }

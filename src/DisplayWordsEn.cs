@@ -95,7 +95,7 @@ public class DisplayWordsEn : MonoBehaviour
                 // in float.Parse.
                 string [] s = wordlines[i + 1].Split(';');
                 myWords[i].Name      = s[0];
-                myWords[i].Frequency = float.Parse(s[2]);
+                myWords[i].Frequency = float.Parse(s[2], System.Globalization.CultureInfo.InvariantCulture);
                 myWords[i].Type      = GetType(s[1]);
                 myWords[i].IsAnimal  = ((s[3] != "")&&(s[3] != "\r"));
             }
@@ -263,8 +263,8 @@ public class DisplayWordsEn : MonoBehaviour
     }
 
     /// <summary>
-    /// Redraws until each pick differs from earlier ones; loops forever if nwords exceeds count,
-    /// and count 0 yields zeros.
+    /// Redraws until each pick differs from earlier ones; once all count words are taken, the
+    /// remaining picks may repeat, and count 0 yields -1.
     /// </summary>
     public int[] GetRandomWord(int nwords)
     {
@@ -289,7 +289,7 @@ public class DisplayWordsEn : MonoBehaviour
             IsNotIdentic = true;
             for (k = 0; k < i; k++)
             {
-                if (select[i] == select[k])
+                if (select[i] == select[k] && i < count)
                 {
                     IsNotIdentic = false;
                 }

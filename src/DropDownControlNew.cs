@@ -237,7 +237,7 @@ public class DropDownControlNew : MonoBehaviour
             lTextAdjust.IsStarted = false;
             lTextAdjust.Start();
             lTextAdjust.SetTextPos();
-            lTextAdjustUp.GetComponentInChildren<meshAdjustNew>().ComputeAdjust();
+            lTextAdjust.GetComponentInChildren<meshAdjustNew>().ComputeAdjust();
 
         }
 
@@ -264,7 +264,7 @@ public class DropDownControlNew : MonoBehaviour
 
             lTextAdjust.Start();
             lTextAdjust.SetTextPos();
-            lTextAdjustUp.GetComponentInChildren<meshAdjustNew>().ComputeAdjust();
+            lTextAdjust.GetComponentInChildren<meshAdjustNew>().ComputeAdjust();
         }
 
         CS1.myLD.StartUpdate();

@@ -160,7 +160,7 @@ public class LangDico : MonoBehaviour
         {
             ScreenSize.x = ScreenSize.y / ScreenRatioHoriz;
         }
-        if (ScreenRatioVertic > 1 && ScreenRatioHoriz*ScreenSize.y > ScreenSize.x)
+        if (ScreenRatioVertic > 1 && ScreenRatioVertic*ScreenSize.y > ScreenSize.x)
         {
             ScreenSize.y = ScreenSize.x / ScreenRatioVertic;
         }

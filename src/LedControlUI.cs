@@ -61,9 +61,10 @@ public class LedControlUI : MonoBehaviour
         }
         else
         {            
-            CS1.myWC.SetWindow(WindowsController.TypeWindows.Question);
+            CS1.myWC.SetWindow(WindowsController.TypeWindows.Score);
             CS1.myWC.myScore.InitScore();
             CS1.myWC.PlayEndSound();
+            CS1.myWC.myQuestions.IsProposalRunning = false;
         }
     }
     public bool IsRemaining()

@@ -71,14 +71,14 @@ public class PlayersController : MonoBehaviour {
 
     public void SetActivePlayers() {
         Color oldColor=new Color(0.8f,0.65f,0.58f,0.72f);
-        // Thresholds start at 0 and 1, so with numberPlayers counted the same way as the other
-        // screens, fields 1 and 2 are always black.
+        // Field n is black when at least n play, as numberPlayers counts on the other screens, so
+        // fields 1 and 2 are always black.
         myActivePlayer1.color=(CS1.myWC.numberPlayers>=0)?Color.black:oldColor;
         myActivePlayer2.color=(CS1.myWC.numberPlayers>=0)?Color.black:oldColor;
-        myActivePlayer3.color=(CS1.myWC.numberPlayers>=1)?Color.black:oldColor;
-        myActivePlayer4.color=(CS1.myWC.numberPlayers>=2)?Color.black:oldColor;
-        myActivePlayer5.color=(CS1.myWC.numberPlayers>=3)?Color.black:oldColor;
-        myActivePlayer6.color=(CS1.myWC.numberPlayers>=4)?Color.black:oldColor;
+        myActivePlayer3.color=(CS1.myWC.numberPlayers>=3)?Color.black:oldColor;
+        myActivePlayer4.color=(CS1.myWC.numberPlayers>=4)?Color.black:oldColor;
+        myActivePlayer5.color=(CS1.myWC.numberPlayers>=5)?Color.black:oldColor;
+        myActivePlayer6.color=(CS1.myWC.numberPlayers>=6)?Color.black:oldColor;
     }
 
     public void MixPlayers() {

@@ -393,8 +393,7 @@ public class Questions : MonoBehaviour {
             for (int i = 1; i < dataString.Length; i++) {
                 roundDef[i-1]=new Round();
                 string[] ImportData = dataString[i].Split('\t');
-                // The checks use up to field 18, so a row with only 11 to 18 fields would index
-                // out of range.
+                // Fields missing at the end of a row, up to field 18, count as empty cells.
                 if (ImportData.Length>10) {
                     roundDef[i-1].NPlayers=int.Parse(ImportData[0]);
                     roundDef[i-1].NTeams=int.Parse(ImportData[1]);
@@ -405,7 +404,7 @@ public class Questions : MonoBehaviour {
                     roundDef[i-1].IsS = (ImportData[5]!="");
                     roundDef[i-1].IsReverse = (ImportData[6]!="");
                     for (int j=0;j<6;j++) {
-                        if (ImportData[7+j]=="") {
+                        if (7+j>=ImportData.Length || ImportData[7+j]=="") {
                             roundDef[i-1].Team[j]=0;
 
                         } else {
@@ -413,7 +412,7 @@ public class Questions : MonoBehaviour {
                         }
                     }
                     for (int j=0;j<6;j++) {
-                        if (ImportData[13+j]=="") {
+                        if (13+j>=ImportData.Length || ImportData[13+j]=="") {
                             roundDef[i-1].Propose[j]=' ';
 
                         } else {
@@ -455,6 +454,7 @@ public class Questions : MonoBehaviour {
 
     public bool NextRound() {
         curRound++;
+        if (curRound>=startRound+numberRound) {return false;}
         // Char2 marks the proposer and char1 the receiver; they swap when this game is rotated and
         // the row is reversed.
         theTestChar1 = IsRotate && roundDef[curRound].IsReverse?'A':'B';

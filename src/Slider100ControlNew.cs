@@ -138,8 +138,9 @@ public class Slider100ControlNew : MonoBehaviour
                 value = factor * myCurveFactor;
                 break;
             case curveType.Log:
-                // Log of a 0 factor gives negative infinity.
-                value = Mathf.Log(factor) * myCurveFactor;
+                // The left end is held at 0.01, where SetFactor snaps, since Log of 0 is negative
+                // infinity.
+                value = Mathf.Log(Mathf.Max(factor, 0.01f)) * myCurveFactor;
                 break;
             case curveType.Exp:
                 value = Mathf.Exp(factor) * myCurveFactor;

@@ -431,6 +431,13 @@ public class SnapShotController : MonoBehaviour
     void CopyTexture()
     {
         Color32[] pixels = webcamTexture.GetPixels32();
+        // Devices give their real size only once frames come, so the copy follows it.
+        if (texture2D.width != webcamTexture.width || texture2D.height != webcamTexture.height)
+        {
+            texture2D = new Texture2D(webcamTexture.width, webcamTexture.height, TextureFormat.RGBA32, false);
+            camSprite = Sprite.Create(texture2D, new Rect(0,0, texture2D.width, texture2D.height), new Vector2(0.5f, 0.5f));
+            UpdateSnapShoot();
+        }
         // Brightness -1 gives 0.5, 0 gives 1, and 1 gives 2. Channels are clamped, so 200 at
         // factor 1.5 becomes 255. Alpha is kept.
         float factor = (brightnessFactor < 0 ? 1f + brightnessFactor/2 : brightnessFactor + 1);

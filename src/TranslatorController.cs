@@ -28,6 +28,7 @@ public class TranslatorController : MonoBehaviour
     void Start()
     {
         myFirstTMP = GetComponentInChildren<TextMeshProUGUI>();
+        myFirstDD = GetComponentInChildren<TMP_Dropdown>();
         myDropDownControl = GetComponentInChildren<DropDownControlNew>();
         // Needs an object named "Canvas UI" with a WindowsController; without it this line throws.
         myWC = GameObject.Find("Canvas UI").GetComponent<WindowsController>();
@@ -49,12 +50,13 @@ public class TranslatorController : MonoBehaviour
                 bool stop = false;
                 string[] strings = new string[100];
                 int c=1;
-                while (stop)
+                while (!stop)
                 {
                     strings[c-1] = CS1.myLD.GetLangDico(TMP+c.ToString());
-                    if (strings[c-1] == "")
+                    if (strings[c-1] == "BADDATA")
                     {
                         stop = true; 
+                        c--;
                     }
                     else
                     {

@@ -298,7 +298,7 @@ public class WindowsController : MonoBehaviour
             }
             catch (System.Exception)
             {
-                readerD.Close();
+                if (readerD != null) readerD.Close();
             }
             return (true);
         }

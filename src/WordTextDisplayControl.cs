@@ -90,5 +90,7 @@ public class WordTextDisplayControl : MonoBehaviour
 
         }
         nCars = theData.Length;
+        // Nothing is typed until the fade has cleared the old text.
+        theCar = nCars;
     }
 }

@@ -21,7 +21,7 @@ public class meshAdjustNew : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        FirstRedrawAllDone = true;
+        FirstRedrawAllDone = false;
         myRtlTextMulti = this.GetComponentsInChildren<RTLTextMeshPro3D>();
         base.GetComponentsInParent<Transform>();
     }
@@ -254,7 +254,7 @@ public class meshAdjustNew : MonoBehaviour
         // overriding KeepRatio.
         if (Force_Ratio > -500)
         {
-            ratio = new Vector3(ratio.x, ratio.x * Force_Ratio);
+            ratio = new Vector3(ratio.x, ratio.x * Force_Ratio, 1);
             newScale = new Vector3(halfScreenSize.x * mySize.x, halfScreenSize.x * mySize.x, 0);
         }
         else

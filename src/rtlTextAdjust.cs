@@ -56,7 +56,7 @@ public class rtlTextAdjust : MonoBehaviour
 		myText = this.GetComponentInChildren<RTLTextMeshPro3D>();
 		myTransform = this.GetComponentInChildren<RectTransform>();
 		
-		FirstRedrawAllDone = true;
+		FirstRedrawAllDone = false;
 		DoUpdating = false;
 	}
 	int nkh;
@@ -346,7 +346,7 @@ public class rtlTextAdjust : MonoBehaviour
 			int last = word.lastCharacterIndex;
 
 			int totalHebrewChar = 0;
-			for (int i = first; i < last; i++)
+			for (int i = first; i <= last; i++)
 			{
 				if (IsHebrewChar(original[i]))
 				{
@@ -356,7 +356,7 @@ public class rtlTextAdjust : MonoBehaviour
 			}
 			// A word counts as Hebrew when more than half of its characters between first and last
 			// are Hebrew.
-			IsWordHebrew[w] = totalHebrewChar > (last - first) / 2f;
+			IsWordHebrew[w] = totalHebrewChar > (last - first + 1) / 2f;
 		}
 
 		// The whole text counts as Hebrew-first when more than half of all its characters are

@@ -40,6 +40,7 @@ public class spriteAdjust : MonoBehaviour
     Vector3 factor, factorZ0;
     Vector3 offset, offsetZ0;
     float ImPixel;
+    float AppliedYFactor = 1;
     bool IsStarted = false;
 
     /// <summary>
@@ -66,6 +67,7 @@ public class spriteAdjust : MonoBehaviour
     public void SetImagePos()
     {
         SpriteRenderer sr = GetComponent<SpriteRenderer>();
+        AppliedYFactor = 1;
 
         viewportPositionZ0 = CS1.myLD.RealScreenSize;
         // Averages the current and last screen sizes and puts the point at the sprite's distance
@@ -132,6 +134,7 @@ public class spriteAdjust : MonoBehaviour
                     case imagePos.Adjust:
                         factor.y *= AdjustYFactor;
                         factorZ0.y *= AdjustYFactor;
+                        AppliedYFactor = AdjustYFactor;
                         offset = new Vector3(0, 0, transform.position.z);
                         offsetZ0 = new Vector3(0, 0, 0);
                         transform.localScale = factor;
@@ -157,8 +160,8 @@ public class spriteAdjust : MonoBehaviour
                     offset = new Vector3(0, 0, transform.position.z);
                     factor.x = factor.y;
                     factorZ0.x = factorZ0.y;
-                    offset = new Vector3(DeltaScale / 2, 0, transform.position.z);
-                    offsetZ0 = new Vector3(DeltaScaleZ0 / 2, 0, 0);
+                    offset = new Vector3(0, 0, transform.position.z);
+                    offsetZ0 = new Vector3(0, 0, 0);
                     transform.localScale = factor;
                     transform.position = offset;
                     break;
@@ -168,8 +171,8 @@ public class spriteAdjust : MonoBehaviour
                     transform.position = new Vector3(DeltaScale, 0, transform.position.z);
                     factor.x = factor.y;
                     factorZ0.x = factorZ0.y;
-                    offset = new Vector3(0, 0, transform.position.z);
-                    offsetZ0 = new Vector3(0, 0, 0);
+                    offset = new Vector3(DeltaScale, 0, transform.position.z);
+                    offsetZ0 = new Vector3(DeltaScaleZ0, 0, 0);
                     transform.localScale = factor;
                     transform.position = offset;
                     break;
@@ -179,14 +182,15 @@ public class spriteAdjust : MonoBehaviour
                     transform.position = new Vector3(-DeltaScale, 0, transform.position.z);
                     factor.x = factor.y;
                     factorZ0.x = factorZ0.y;
-                    offset = new Vector3(DeltaScale, 0, transform.position.z);
-                    offsetZ0 = new Vector3(DeltaScaleZ0, 0, 0);
+                    offset = new Vector3(-DeltaScale, 0, transform.position.z);
+                    offsetZ0 = new Vector3(-DeltaScaleZ0, 0, 0);
                     transform.localScale = factor;
                     transform.position = offset;
                     break;
                 case imagePos.Adjust:
                     factor.y *= AdjustYFactor;
                     factorZ0.y *= AdjustYFactor;
+                    AppliedYFactor = AdjustYFactor;
                     offset = new Vector3(0, 0, transform.position.z);
                     offsetZ0 = new Vector3(0, 0, 0);
                     transform.localScale = factor;
@@ -214,9 +218,9 @@ public class spriteAdjust : MonoBehaviour
     public float GetObjScale()
     {
         Start();
-        // AdjustYFactor is divided out so the Adjust stretch does not change the reported uniform
-        // scale; it must not be zero.
-        float theScale = (factorZ0.x + factorZ0.y / AdjustYFactor) / 2;
+        // The Adjust stretch, where it was applied, is divided out so it does not change the
+        // reported uniform scale; AdjustYFactor must not be zero.
+        float theScale = (factorZ0.x + factorZ0.y / AppliedYFactor) / 2;
         return theScale;
     }
 }

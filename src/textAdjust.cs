@@ -45,7 +45,7 @@ public class textAdjust : MonoBehaviour
         // TextMeshPro and RectTransform in children are used.
         myText = GetComponentInChildren<TextMeshPro>();
         myTransform = GetComponentInChildren<RectTransform>();
-        FirstRedrawAllDone = true;
+        FirstRedrawAllDone = false;
         DoUpdating = false;
     }
 
@@ -58,8 +58,8 @@ public class textAdjust : MonoBehaviour
             if (IsThisAdjust) IsThisAdjust=true;
             CS1.myLD.StartUpdate();
         }
-        // FirstRedrawAllDone is set true in Start, so after Start this block runs only on frames
-        // where the global redraw flag is raised.
+        // Runs on the first frame after Start, then on frames where the global redraw flag is
+        // raised.
         if (CS1.myS1.DoRedrawAll || !FirstRedrawAllDone)
         {
             if (!CS1.IsMeshUpdateBlocked)
@@ -278,8 +278,7 @@ public class textAdjust : MonoBehaviour
             int lastCharacterIndex = wordInfo.lastCharacterIndex;
             int nHebCharWord = 0;
 
-            // The end bound is exclusive, so the last character of each word is not counted.
-            for (int nChar = firstCharacterIndex; nChar < lastCharacterIndex; nChar++)
+            for (int nChar = firstCharacterIndex; nChar <= lastCharacterIndex; nChar++)
             {
                 if (IsHebrewChar(myString[nChar]))
                 {
@@ -287,9 +286,9 @@ public class textAdjust : MonoBehaviour
                     nHebCharWord++;
                 }
             }
-            // A word counts as Hebrew when more than half its counted characters are in the Hebrew
+            // A word counts as Hebrew when more than half its characters are in the Hebrew
             // block; the whole text counts as Hebrew by the same majority over characterCount.
-            IsHebWord[nWord] = nHebCharWord > ((lastCharacterIndex - firstCharacterIndex) / 2.0f);
+            IsHebWord[nWord] = nHebCharWord > ((lastCharacterIndex - firstCharacterIndex + 1) / 2.0f);
         }
         IsAllHeb = nHebChar > (textInfo.characterCount / 2.0f);
         for (int nWord = 0; nWord < textInfo.wordCount; nWord++)

@@ -41,7 +41,7 @@ public class textAdjustUI : MonoBehaviour
 	{
 		myText = this.GetComponentInChildren<TextMeshProUGUI>();
 		myTransform = this.GetComponentInChildren<RectTransform>();
-		FirstRedrawAllDone = true;
+		FirstRedrawAllDone = false;
 		DoUpdating = false;
 	}
 	int nkh;

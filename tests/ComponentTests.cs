@@ -1,5 +1,7 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -53,9 +55,17 @@ public class ComponentTests
         Assert.Contains("ExtrasTranslatedText: Guess the word", game.Show());
         Assert.Contains("ExtrasUiLabel: Words", game.Show());
         Assert.Contains("ExtrasNoteLabel: Player names", game.Show());
+        var translated = new GameObject("translated");
+        translated.AddComponent<TranslatorController>().TMP = "$DDLang";
+        var list = new GameObject("list", typeof(RectTransform));
+        list.transform.SetParent(translated.transform);
+        list.AddComponent<TMP_Dropdown>();
+        var values = list.AddComponent<DropDownControlNew>();
+        values.enabled = false;
         CS1.myWC.theLang = 4;
         CS1.myLD.StartUpdate();
         game.Play.Settle();
+        Assert.Equal(Enumerable.Range(1, 10).Select(i => CS1.myLD.GetLangDico("$DDLang" + i)), values.valuesDico);
         Assert.Contains("ExtrasTranslatedText: Errate das Wort", game.Show());
         Assert.Contains("ExtrasUiLabel: Wörter", game.Show());
         Assert.Contains("ExtrasNoteLabel: Spielernamen", game.Show());
@@ -95,9 +105,10 @@ public class ComponentTests
         Assert.Equal(new[] { "LedOff", "LedOff" }, leds.mySprites.Select(l => l.sprite.name));
         Assert.False(leds.IsRemaining());
         Assert.NotEqual(WindowsController.TypeWindows.Question, CS1.myWC.window);
-        game.Run("click ExtrasLedsUIPanel");
-        Assert.Equal(WindowsController.TypeWindows.Question, CS1.myWC.window);
-        Assert.EndsWith("sound: end\n", game.Output.ToString());
+        game.Run("click ExtrasLedsUIPanel", "click ExtrasLedsUIPanel");
+        Assert.Equal(WindowsController.TypeWindows.Score, CS1.myWC.window);
+        Assert.False(CS1.myWC.myQuestions.IsProposalRunning);
+        Assert.Single(Regex.Matches(game.Output.ToString(), "sound: end\n"));
     }
 
     [Fact]
@@ -132,6 +143,9 @@ public class ComponentTests
         Assert.Contains("EnFrequencyText: Frequency 1000", game.Show());
         int[] drawn = en.GetRandomWord(en.count);
         Assert.Equal(en.count, drawn.Distinct().Count());
+        Task<int[]> more = Task.Run(() => en.GetRandomWord(en.count + 2));
+        Assert.True(more.Wait(5000));
+        Assert.Equal(en.count, more.Result.Distinct().Count());
         game.Run("click EnOK");
         Assert.Equal(WindowsController.TypeWindows.Main, CS1.myWC.window);
         Assert.Null(GameObject.Find("Extras"));
@@ -189,5 +203,9 @@ public class ComponentTests
         TextMeshPro again = Line("שלום world");
         rtl.UpdateForHebrew(again);
         Assert.Equal(latinFirst.text, again.text);
+        TextMeshPro shortWords = Line("של עם"), shortWordsRtl = Line("של עם");
+        text.UpdateForHebrew(shortWords);
+        rtl.UpdateForHebrew(shortWordsRtl);
+        Assert.Equal(("םע לש  ", "םע לש  "), (shortWords.text, shortWordsRtl.text));
     }
 }

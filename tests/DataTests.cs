@@ -37,6 +37,7 @@ public class DataTests
     {
         using var game = new Game();
         Questions q = CS1.myWC.myQuestions;
+        q.roundDef = q.roundDef.Where(r => r.NPlayers > 0).ToArray();
         for (int players = 2; players <= 6; players++)
             foreach (bool isTP in new[] { true, false })
             {

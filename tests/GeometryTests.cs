@@ -103,4 +103,14 @@ public class GeometryTests
         slider.SetFactor();
         Assert.Equal(1f, slider.factor);
     }
+
+    [Fact]
+    public void LogCurveGivesAFiniteValueAtTheLeftEnd()
+    {
+        var slider = new GameObject("slider").AddComponent<Slider100ControlNew>();
+        slider.myCurveType = Slider100ControlNew.curveType.Log;
+        slider.factor = 0;
+        slider.SetValue();
+        Assert.Equal(Mathf.Log(0.01f), slider.value);
+    }
 }

@@ -94,6 +94,49 @@ public class InputTests
         Assert.Equal(3f, Game.Find<meshAdjustNew>("MainPlay").myRect.Width(), 3);
         Assert.Equal(3f, Game.Find<rtlTextAdjust>("MainPlayLabel").myRect.Width() / 0.9f, 3);
         Assert.Equal(-3.8f, Game.Find<meshAdjustNew>("MainSite").myRect.Center().y, 3);
+        CS1.myLD.ScreenRatioVertic = 2;
+        game.Run("screen 800 600");
+        Assert.Equal(new Vector2(800, 400), CS1.myLD.ScreenSize);
+    }
+
+    [Fact]
+    public void PortraitBackgroundIsCentredOrPinnedToItsSide()
+    {
+        using var game = new Game();
+        game.Run("screen 400 800");
+        var background = Game.Find<spriteAdjust>("Background");
+        foreach (var (anchor, x) in new[] { (spriteAdjust.imagePos.Center, 0f), (spriteAdjust.imagePos.Left, 2.5f), (spriteAdjust.imagePos.Right, -2.5f) })
+        {
+            background.myPosPortrait = anchor;
+            background.SetImagePos();
+            Assert.Equal(x, background.transform.position.x, 3);
+        }
+        background.AdjustYFactor = 2;
+        Assert.Equal(10f, background.GetObjScale(), 3);
+    }
+
+    static T Adjuster<TText, T>(string key) where TText : Component where T : Component
+    {
+        var go = new GameObject(typeof(T).Name, typeof(RectTransform));
+        go.transform.SetParent(Commands.Find("Main").transform, false);
+        go.AddComponent<TText>();
+        T adjuster = go.AddComponent<T>();
+        typeof(T).GetField("TextDico").SetValue(adjuster, key);
+        return adjuster;
+    }
+
+    [Fact]
+    public void NewAdjustersLayOutOnTheirFirstFrameWithoutARedraw()
+    {
+        using var game = new Game();
+        var mesh = new GameObject("mesh");
+        mesh.transform.SetParent(Commands.Find("Main").transform, false);
+        mesh.AddComponent<SpriteRenderer>().sprite = Scene.Placeholder("blank");
+        var adjust = mesh.AddComponent<meshAdjustNew>();
+        var texts = new Component[] { Adjuster<RTLTMPro.RTLTextMeshPro3D, rtlTextAdjust>("$BtnPlay"), Adjuster<TextMeshPro, textAdjust>("$BtnPlay"), Adjuster<TextMeshProUGUI, textAdjustUI>("$BtnPlay") };
+        Host.Frame();
+        Assert.Equal(-0.9f * CS1.myLD.RealScreenSize.x, adjust.myRect.Center().x, 3);
+        Assert.All(texts, t => Assert.Equal("Play", t.GetComponent<TMP_Text>().text));
     }
 
     [Fact]

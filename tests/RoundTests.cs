@@ -103,7 +103,7 @@ public class RoundTests
         string word = CS1.myWC.GetDicoWord(CS1.myWC.myQuestions.myWords[0]);
         var seen = new System.Collections.Generic.List<string>();
         for (int i = 0; i < 40; i++) { Host.Frame(); if (seen.LastOrDefault() != text.text) seen.Add(text.text); }
-        Assert.Equal(Enumerable.Range(0, word.Length + 1).Select(n => word.Substring(0, n)), seen.SkipWhile(s => s != ""));
+        Assert.Equal(Enumerable.Range(0, word.Length + 1).Select(n => word.Substring(0, n)).Prepend(word), seen);
     }
 
     [Fact]

@@ -112,7 +112,12 @@ public class StartTests
     public void DropDownOpensPicksAndClosesOnASecondClick()
     {
         using var game = new Game();
-        game.Run("click MainOptions", "click OptPlayers");
+        game.Run("click MainOptions");
+        var colour = Game.Find<DropDownControlNew>("OptColour");
+        colour.DropDownActivate();
+        foreach (GameObject item in colour.DropMiddleList.Append(colour.DropDownObj))
+            Assert.Equal(item.GetComponent<rtlTextAdjust>().myRect.Center().y, item.GetComponentInChildren<meshAdjustNew>().myRect.Center().y, 3);
+        game.Run("click OptColour", "click OptPlayers");
         Assert.Contains("* OptPlayersFirst: 2 players", game.Show());
         game.Run("click OptPlayers");
         Assert.DoesNotContain("OptPlayersFirst", game.Show());
@@ -152,6 +157,9 @@ public class StartTests
         game.Run("press DicoFrequencyBar 0.5 0.5", "release");
         Assert.Equal(125f, CS1.myWC.dicoFrequency, 1);
         Assert.Contains("DicoCount: Number of words : 32 / house, dog, hand,", game.Show());
+        CS1.myDW.myWords[1].Type = DisplayWords.wordtype.None;
+        CS1.myDW.DoDisplay();
+        Assert.DoesNotContain(1, CS1.myDW.myFilteredWords.Take(CS1.myDW.count));
         game.Run("click DicoOK");
         Assert.Equal(WindowsController.TypeWindows.Main, CS1.myWC.window);
     }
@@ -185,6 +193,8 @@ public class StartTests
         Assert.Contains("OptPlayer3Name: Player3", game.Show());
         Assert.DoesNotContain("OptPlayer4Name", game.Show());
         game.Run("click OptHome", "click MainPlayers", "type PlayerName2 Anna");
+        Assert.Equal(Color.black, Game.Find<RTLTMPro.RTLTextMeshPro3D>("PlayerLabel3").color);
+        Assert.NotEqual(Color.black, Game.Find<RTLTMPro.RTLTextMeshPro3D>("PlayerLabel4").color);
         Assert.Equal("Anna", CS1.myWC.myPlayersDef[1].name);
         Assert.Contains("Anna", File.ReadAllText(game.SettingsFile));
         UnityEngine.Random.InitState(3);

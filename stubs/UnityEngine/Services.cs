@@ -196,7 +196,11 @@ namespace UnityEngine
             pixels = new Color32[width * height];
         }
         public Color32[] GetPixels32() => (Color32[])pixels.Clone();
-        public void SetPixels32(Color32[] colors) => pixels = (Color32[])colors.Clone();
+        public void SetPixels32(Color32[] colors)
+        {
+            if (colors.Length != width * height) throw new ArgumentException("SetPixels32 called with invalid number of pixels in the array");
+            pixels = (Color32[])colors.Clone();
+        }
         public void Apply() { }
 
         /// <summary>Reads a PNG; rows run from the bottom up, as in Unity.</summary>
@@ -237,20 +241,25 @@ namespace UnityEngine
         public bool isFrontFacing { get; set; }
     }
 
-    /// <summary>The camera device: a picture that changes with time, a new frame every frame while playing.</summary>
+    /// <summary>The camera device: a picture that changes with time, a new frame every frame while playing;
+    /// like a device, it reports 16 by 16 until its first frame after Play has come.</summary>
     public class WebCamTexture : Texture
     {
         public static WebCamDevice[] devices { get; set; } = { new WebCamDevice { name = "Front camera", isFrontFacing = true } };
         public bool isPlaying { get; private set; }
         public int videoRotationAngle => 0;
         public bool videoVerticallyMirrored => false;
-        public bool didUpdateThisFrame => isPlaying;
+        public bool didUpdateThisFrame => isPlaying && Time.frameCount > myPlayFrame;
+        public override int width => Time.frameCount > myPlayFrame ? myWidth : 16;
+        public override int height => Time.frameCount > myPlayFrame ? myHeight : 16;
+        readonly int myWidth, myHeight;
+        int myPlayFrame = int.MaxValue;
 
         public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS)
         {
-            width = requestedWidth; height = requestedHeight;
+            myWidth = requestedWidth; myHeight = requestedHeight;
         }
-        public void Play() => isPlaying = true;
+        public void Play() { isPlaying = true; myPlayFrame = Time.frameCount; }
         public void Stop() => isPlaying = false;
         public Color32[] GetPixels32()
         {
