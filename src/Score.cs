@@ -198,16 +198,16 @@ public class Score : MonoBehaviour
         string TimeStr = "";
 
         string myLine;
-        bool n;
+        bool IsFirst;
         myLine = CS1.myLD.GetLangDico("$ScoreFound") + ": ";
-        n = true;
+        IsFirst = true;
         for (int i = 0; i < CS1.myWC.numberWordPerRound; i++)
         {
             // mySuccess value 1 marks a found word; 2 or more marks a missed one.
             if (CS1.myWC.myQuestions.mySuccess[i] == 1)
             {
-                myLine += (n ? "" : ", ") + CS1.myWC.GetDicoWord(CS1.myWC.myQuestions.myWords[i]);
-                n = false;
+                myLine += (IsFirst ? "" : ", ") + CS1.myWC.GetDicoWord(CS1.myWC.myQuestions.myWords[i]);
+                IsFirst = false;
             }
         }
 
@@ -227,13 +227,13 @@ public class Score : MonoBehaviour
         else
         {
             myLine += CS1.myLD.GetLangDico("$ScoreFailed") + ": ";
-            n = true;
+            IsFirst = true;
             for (int i = 0; i < CS1.myWC.numberWordPerRound; i++)
             {
                 if (CS1.myWC.myQuestions.mySuccess[i] >= 2)
                 {
-                    myLine += (n ? "" : ", ") + CS1.myWC.GetDicoWord(CS1.myWC.myQuestions.myWords[i]);
-                    n = false;
+                    myLine += (IsFirst ? "" : ", ") + CS1.myWC.GetDicoWord(CS1.myWC.myQuestions.myWords[i]);
+                    IsFirst = false;
                 }
             };
         }

@@ -266,7 +266,7 @@ public class WindowsController : MonoBehaviour
                 intReadD(ref playTheme);
                 int myval = 0; intReadD(ref myval); playMode = (allModes)myval;
                 // This line is only checked for logging and does not affect loading.
-                int version = 0; intReadD(ref version); if (version != CS1.myLD.numberLangs) { Debug.Log("number of Languages not coherent"); }
+                int savedNumberLangs = 0; intReadD(ref savedNumberLangs); if (savedNumberLangs != CS1.myLD.numberLangs) { Debug.Log("number of Languages not coherent"); }
                 boolReadD(ref myDisplayWords.HasAdjective); boolReadD(ref myDisplayWords.HasAdverb); boolReadD(ref myDisplayWords.HasCondition); boolReadD(ref myDisplayWords.HasDeterminer); boolReadD(ref myDisplayWords.HasNoun);
                 boolReadD(ref myDisplayWords.HasInterjection); boolReadD(ref myDisplayWords.HasPreposition); boolReadD(ref myDisplayWords.HasVerb);
                 boolReadD(ref myDisplayWords.IsKid); boolReadD(ref myDisplayWords.IsAnimal); boolReadD(ref myDisplayWords.IsBody); boolReadD(ref myDisplayWords.IsCooking); boolReadD(ref myDisplayWords.IsScience); boolReadD(ref myDisplayWords.IsSport); boolReadD(ref myDisplayWords.IsHarry);
@@ -504,9 +504,9 @@ public class WindowsController : MonoBehaviour
             int p;
             // Splits on '\n' only, so a line ending in '\r' keeps that character.
             alllines = dataAsset.text.Split('\n');
-            int numberOfTenData = alllines.Length / (diffCols + 1);
-            myColorList = new ColorList[numberOfTenData];
-            for (int i = 0; i < numberOfTenData; i++)
+            int numberOfThemes = alllines.Length / (diffCols + 1);
+            myColorList = new ColorList[numberOfThemes];
+            for (int i = 0; i < numberOfThemes; i++)
             {
                 myColorList[i] = new ColorList();
                 p = i * (diffCols + 1);

@@ -58,7 +58,7 @@ public class mainAdjust : MonoBehaviour
 
         // Start from the left edge inset by the margin: half-width 5, margin 0.05 gives 5 * -0.45
         // * 2 = -4.5.
-        float tgpoEw = halfScreenSize.x * (-0.5f + myMargin.x) * 2;
+        float offsetX = halfScreenSize.x * (-0.5f + myMargin.x) * 2;
 
         switch (theMeshPos)
         {
@@ -67,12 +67,12 @@ public class mainAdjust : MonoBehaviour
             case spriteAdjust.imagePos.LeftDown:
                 // Move by one half-width so the rectangle's edge, not its center, sits on the
                 // margin line; -4.5 + 2.5 gives a center at -2.0.
-                tgpoEw += theScale.x;
+                offsetX += theScale.x;
                 break;
             case spriteAdjust.imagePos.RightUp:
             case spriteAdjust.imagePos.Right:
             case spriteAdjust.imagePos.RightDown:
-                tgpoEw -= theScale.x;
+                offsetX -= theScale.x;
                 break;
             default:
                 break;
@@ -80,24 +80,24 @@ public class mainAdjust : MonoBehaviour
 
         // Top edge inset by the margin; Up variants subtract the half-height and Down variants add
         // it, while Center and Left/Right keep this value.
-        float tampion1 = halfScreenSize.y * (0.5f - myMargin.y) * 2;
+        float offsetY = halfScreenSize.y * (0.5f - myMargin.y) * 2;
         switch (theMeshPos)
         {
             case spriteAdjust.imagePos.LeftUp:
             case spriteAdjust.imagePos.Up:
             case spriteAdjust.imagePos.RightUp:
-                tampion1 -= theScale.y;
+                offsetY -= theScale.y;
                 break;
             case spriteAdjust.imagePos.RightDown:
             case spriteAdjust.imagePos.Down:
             case spriteAdjust.imagePos.LeftDown:
-                tampion1 += theScale.y;
+                offsetY += theScale.y;
                 break;
             default:
                 break;
         }
 
-        theOffset = new Vector3(tgpoEw, tampion1, 0);
+        theOffset = new Vector3(offsetX, offsetY, 0);
 
         // CRect is built from its lower-left corner and full width and height, hence the
         // subtraction and the doubling.

@@ -292,7 +292,7 @@ public class meshAdjustNew : MonoBehaviour
 
         // Same margin and edge anchoring as mainAdjust, but the measured center offset, scaled, is
         // removed so the visible bounds align rather than the pivot.
-        float tgpoEw = halfScreenSize.x * (-0.5f + myMargin.x) * 2 - theCenter.x * ratio.x;
+        float offsetX = halfScreenSize.x * (-0.5f + myMargin.x) * 2 - theCenter.x * ratio.x;
         switch (theMeshPos)
         {
             default:
@@ -300,33 +300,33 @@ public class meshAdjustNew : MonoBehaviour
             case spriteAdjust.imagePos.Left:
             case spriteAdjust.imagePos.LeftUp:
             case spriteAdjust.imagePos.LeftDown:
-                tgpoEw += newScale.x;
+                offsetX += newScale.x;
                 break;
             case spriteAdjust.imagePos.RightUp:
             case spriteAdjust.imagePos.Right:
             case spriteAdjust.imagePos.RightDown:
-                tgpoEw -= newScale.x;
+                offsetX -= newScale.x;
                 break;
         }
 
-        float tampion1 = halfScreenSize.y * (0.5f - myMargin.y) * 2 - theCenter.y * ratio.y;
+        float offsetY = halfScreenSize.y * (0.5f - myMargin.y) * 2 - theCenter.y * ratio.y;
         switch (theMeshPos)
         {
             case spriteAdjust.imagePos.LeftUp:
             case spriteAdjust.imagePos.Up:
             case spriteAdjust.imagePos.RightUp:
-                tampion1 -= newScale.y;
+                offsetY -= newScale.y;
                 break;
             case spriteAdjust.imagePos.RightDown:
             case spriteAdjust.imagePos.Down:
             case spriteAdjust.imagePos.LeftDown:
-                tampion1 += newScale.y;
+                offsetY += newScale.y;
                 break;
             default:
                 break;
         }
         
-        Vector3 theOffset = new Vector3(tgpoEw, tampion1, zpos) + myAdjust;
+        Vector3 theOffset = new Vector3(offsetX, offsetY, zpos) + myAdjust;
 
         if (DoNotUpdatePos == false)
         {

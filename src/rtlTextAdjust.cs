@@ -327,14 +327,14 @@ public class rtlTextAdjust : MonoBehaviour
 		string original = myText.text;
 		int lineCount = textInfo.lineCount;
 		bool isHebrewFirst = false;
-		// The " " added to str11 leaves one spare slot, so the mirrored writes stay inside the
-		// arrays.
+		// The " " added to paddedText leaves one spare slot, so the mirrored writes stay inside
+		// the arrays.
 		bool[] IsWordHebrew = new bool[textInfo.wordCount];
 		int totalHebrewChars = 0;
-		string str11 = myText.text + " ";
-		char[] chars = str11.ToCharArray();
-		char[] sortedchars = str11.ToCharArray();
-		char[] swappedchars = str11.ToCharArray();
+		string paddedText = myText.text + " ";
+		char[] chars = paddedText.ToCharArray();
+		char[] sortedchars = paddedText.ToCharArray();
+		char[] swappedchars = paddedText.ToCharArray();
 
 
 
