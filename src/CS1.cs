@@ -312,7 +312,7 @@ public class CRect
 
     public Vector2 Center()
     {
-        return new Vector2((left + right) / (float)2.0, (bottom + top) / (float)2.0);
+        return new Vector2((left + right) / 2.0f, (bottom + top) / 2.0f);
     }
 
     public bool PtInRect(CPoint thePoint)

@@ -216,7 +216,7 @@ public class DropDownControlNew : MonoBehaviour
         DropMiddleList = new GameObject[nItems - 2];
         for (int i = 0; i < nItems - 2; i++)
         {
-            DropMiddleList[i] = (GameObject)Instantiate(DropMiddleObj, transform);
+            DropMiddleList[i] = Instantiate(DropMiddleObj, transform);
             DropMiddleList[i].SetActive(true);
 
             rtlTextAdjust lTextAdjust = DropMiddleList[i].GetComponent<rtlTextAdjust>();

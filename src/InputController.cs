@@ -23,8 +23,8 @@ public class InputController : MonoBehaviour
 
     public SwipeType isSwipe;
     public SwipeType isSwipeInfo;
-    public float swipeMaxDistance = (float)0.2f;
-    public float swipeMinDistance = (float)0.08f;
+    public float swipeMaxDistance = 0.2f;
+    public float swipeMinDistance = 0.08f;
     public float swipeDuration = 1.0f;
 
     public int keyIn;           // is set if there is a direct key in
@@ -315,7 +315,7 @@ public class InputController : MonoBehaviour
         else if (isUp)
         {
             isSwipe = SwipeType.None;
-            Vector2 swipeDis = (Vector2)(mousePosUI - swipeStart);
+            Vector2 swipeDis = mousePosUI - swipeStart;
             float total = Time.time;
             float swip = swipeTime;
             if (Time.time - swipeTime < swipeDuration)
@@ -361,7 +361,7 @@ public class InputController : MonoBehaviour
         else if (isUpOption)
         {
             isSwipeInfo = SwipeType.None;
-            Vector2 swipeDis = (Vector2)(mousePosUI - swipeStart);
+            Vector2 swipeDis = mousePosUI - swipeStart;
             float total = Time.time;
             float swip = swipeTime;
             if (Time.time - swipeTime < swipeDuration)

@@ -102,7 +102,7 @@ public class LangDico : MonoBehaviour
     /// </summary>
     void Update()
     {
-        Vector2 currentScreenSize = new Vector2((float)Screen.width, (float)Screen.height);
+        Vector2 currentScreenSize = new Vector2(Screen.width, Screen.height);
         if (currentScreenSize != lastScreenSize)
         {
             lastScreenSize = currentScreenSize;

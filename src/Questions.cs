@@ -105,7 +105,7 @@ public class Questions : MonoBehaviour {
                     curClick-=(CS1.myWC.timePerRound/CS1.myWC.numberWordPerRound);
                     // Clicks only when the time left falls below the share due for the next word,
                     // meaning the team is behind pace.
-                    if ((1f-(float)(wordsFound + 1f)/(float)CS1.myWC.numberWordPerRound)*CS1.myWC.timePerRound>curTime) {CS1.myWC.PlayClickSound(); }
+                    if ((1f-(wordsFound + 1f)/CS1.myWC.numberWordPerRound)*CS1.myWC.timePerRound>curTime) {CS1.myWC.PlayClickSound(); }
                 }
                 // Starts at 5 s, so a click sounds once per second over the last five seconds.
                 if (curTime < curClickSeconds)

@@ -41,7 +41,7 @@ public class WordTextDisplayControl : MonoBehaviour
             {
                 // Per-character delay. For example, 0.5 s for a 10-letter word gives 0.05 s per
                 // letter.
-                curNextCar = timeNextCar / (float)nCars;
+                curNextCar = timeNextCar / nCars;
                 theRTL.text = "";
                 theCar = 0;
                 theRTL.color = curColor;
@@ -58,7 +58,7 @@ public class WordTextDisplayControl : MonoBehaviour
                 theRTL.text = theData.Substring(0, theCar);
                 if (theCar < nCars)
                 {
-                    curNextCar = timeNextCar / (float)nCars;
+                    curNextCar = timeNextCar / nCars;
                 }
                 else
                 {

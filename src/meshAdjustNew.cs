@@ -223,7 +223,7 @@ public class meshAdjustNew : MonoBehaviour
                 // The parent is laid out first because this placement depends on its rectangle;
                 // deep chains recompute every ancestor each call.
                 parentMeshAdjust.ComputeAdjust();
-                myAdjust = (Vector3)parentMeshAdjust.myRect.Center();
+                myAdjust = parentMeshAdjust.myRect.Center();
                 myAdjust.z = 0;
                 halfScreenSize = parentMeshAdjust.myRect.Size() / 2f;
             }

@@ -187,7 +187,7 @@ public class rtlTextAdjust : MonoBehaviour
 		zpos = myText.transform.position.z;
 		// For the screen, the first mainAdjust above this one gives the scale and offset; without
 		// one, RealScreenSize is used with no offset.
-		if((int)theParent == (int)spriteAdjust.imageParent.FullScreen)
+		if(theParent == spriteAdjust.imageParent.FullScreen)
 		{
 			halfScreenSize = CS1.myLD.RealScreenSize;
 			mainAdjust[] mList = this.GetComponentsInParent<mainAdjust>();

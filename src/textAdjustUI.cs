@@ -132,7 +132,7 @@ public class textAdjustUI : MonoBehaviour
 		Vector3 offset;
 		// For the screen, the first mainAdjust above this one gives the scale and offset;
 		// otherwise RealScreenSize is used with no offset.
-		if((int)theParent == (int)spriteAdjust.imageParent.FullScreen)
+		if(theParent == spriteAdjust.imageParent.FullScreen)
 		{
 			offset = Vector3.zero;
 			halfScreenSize = CS1.myLD.RealScreenSize;
