@@ -186,12 +186,10 @@ public class DropDownControlNew : MonoBehaviour
             return;
         }
 
-        rtlTextAdjust lTextAdjustUp;
         { // first element
             DropUpObj.SetActive(true);
 
-            lTextAdjustUp = DropUpObj.GetComponent<rtlTextAdjust>();
-            rtlTextAdjust lTextAdjust = lTextAdjustUp;
+            rtlTextAdjust lTextAdjust = DropUpObj.GetComponent<rtlTextAdjust>();
 
             lTextAdjust.GroupSize = allGroupSize;
             lTextAdjust.TextDico = valuesDico[0];

@@ -316,8 +316,6 @@ public class InputController : MonoBehaviour
         {
             isSwipe = SwipeType.None;
             Vector2 swipeDis = mousePosUI - swipeStart;
-            float total = Time.time;
-            float swip = swipeTime;
             if (Time.time - swipeTime < swipeDuration)
             {
                 if (swipeDis.x > swipeMaxDistance * h && Mathf.Abs(swipeDis.y) < swipeMinDistance * v)
@@ -362,8 +360,6 @@ public class InputController : MonoBehaviour
         {
             isSwipeInfo = SwipeType.None;
             Vector2 swipeDis = mousePosUI - swipeStart;
-            float total = Time.time;
-            float swip = swipeTime;
             if (Time.time - swipeTime < swipeDuration)
             {
                 if (swipeDis.x > swipeMaxDistance * h && Mathf.Abs(swipeDis.y) < swipeMinDistance * v)

@@ -50,7 +50,6 @@ public class LangDico : MonoBehaviour
         {
             int i,j;
             IsStarted=true;
-            CS1.myWC = CS1.myWC;
             TextAsset textAsset = Resources.Load<TextAsset>("LangueDico");
             if (textAsset)
             {

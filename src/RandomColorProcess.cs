@@ -33,11 +33,7 @@ public class RandomColorProcess : MonoBehaviour
         {
             // Alpha is fixed at 1 so the random tint is always opaque.
             Color myRColor = new Color(Random.Range(0f, 1f), Random.Range(0f, 1f), Random.Range(0f, 1f), 1f);
-            Color32 c = myRColor;
             mySprite.color = myRColor;
-            
-            string hexColor = c.r.ToString("X2") + c.g.ToString("X2") + c.b.ToString("X2");
-            
         }
         else if (IsList)
         {

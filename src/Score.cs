@@ -195,7 +195,6 @@ public class Score : MonoBehaviour
 
         // Seconds left in the round, used only when every word was found.
         float RestTime = CS1.myWC.myQuestions.curTime;
-        string TimeStr = "";
 
         string myLine;
         bool IsFirst;

@@ -496,7 +496,6 @@ public class WindowsController : MonoBehaviour
     public bool LoadColors()
     {
         TextAsset dataAsset;
-        string line;
         string[] linedataS;
 
         if ((dataAsset = Resources.Load<TextAsset>("ColorsMotPasse")) == true)

@@ -51,7 +51,6 @@ public class mainAdjust : MonoBehaviour
     {
         halfScreenSize = CS1.myLD.RealScreenSize;
 
-        Vector3 objectPos = transform.position;
         // theScale is a half-size: with a half-screen of (5, 3) and mySize (0.5, 0.5) it is (2.5,
         // 1.5).
         theScale = new Vector3(halfScreenSize.x * mySize.x, halfScreenSize.y * mySize.y, 0);

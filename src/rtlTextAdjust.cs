@@ -325,7 +325,6 @@ public class rtlTextAdjust : MonoBehaviour
 	{
 		TMP_TextInfo textInfo = myText.textInfo;
 		string original = myText.text;
-		int lineCount = textInfo.lineCount;
 		bool isHebrewFirst = false;
 		// The " " added to paddedText leaves one spare slot, so the mirrored writes stay inside
 		// the arrays.

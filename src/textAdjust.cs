@@ -261,7 +261,6 @@ public class textAdjust : MonoBehaviour
     {
         TMP_TextInfo textInfo = myText.textInfo;
         string myString = myText.text;
-        int numberOfLines = textInfo.lineCount;
         bool IsAllHeb = false;
         bool[] IsHebWord = new bool[textInfo.wordCount];
         int nHebChar = 0;
