@@ -119,13 +119,13 @@ public class InputController : MonoBehaviour
             {
                 // This mouse-left term always adds 0, and the right button counts as 1 here,
                 // unlike the 2 used in the mouse branch below.
-                nFlags = (Input.GetKey(KeyCode.LeftControl) ? 8 : 0)
-                        + (Input.GetKey(KeyCode.RightControl) ? 8 : 0)
-                        + (Input.GetKey(KeyCode.LeftShift) ? 4 : 0)
-                        + (Input.GetKey(KeyCode.RightShift) ? 4 : 0)
+                nFlags = (Input.GetKey(KeyCode.LeftControl) ? CS1.MK_CONTROL : 0)
+                        + (Input.GetKey(KeyCode.RightControl) ? CS1.MK_CONTROL : 0)
+                        + (Input.GetKey(KeyCode.LeftShift) ? CS1.MK_SHIFT : 0)
+                        + (Input.GetKey(KeyCode.RightShift) ? CS1.MK_SHIFT : 0)
                         + (Input.GetMouseButton(0) ? 0 : 0)
                         + (Input.GetMouseButton(1) ? 1 : 0)
-                        + (Input.GetMouseButton(2) ? 16 : 0);
+                        + (Input.GetMouseButton(2) ? CS1.MK_MBUTTON : 0);
                 char myKey = Input.inputString[0];
                 myKey = char.ToLowerInvariant(myKey);
                 keyIn = (int)myKey;
@@ -211,7 +211,7 @@ public class InputController : MonoBehaviour
                     // last screen height.
                     tp.y = CS1.myLD.lastScreenSize.y - tp.y;
 
-                    nFlags = CS1.IsCtrlSet ? 8 : 0;
+                    nFlags = CS1.IsCtrlSet ? CS1.MK_CONTROL : 0;
                     // When a second finger comes down, the earlier touch is released once at its
                     // stored point, so the game never sees two presses without a release.
                     if (nTouches > 0 && !IsOldTouchDone)
@@ -221,7 +221,7 @@ public class InputController : MonoBehaviour
                         IsOldTouchDone = true;
                     }
                     // Using several fingers acts as if Control were held.
-                    nFlags = (CS1.IsCtrlSet || nTouches > 0) ? 8 : 0;
+                    nFlags = (CS1.IsCtrlSet || nTouches > 0) ? CS1.MK_CONTROL : 0;
                     CS1.myS1.OnLButtonDown(nFlags, tp);
                     allActions += nActions++ + "-LDD ";
                     myOldTouchPt.Set(tp);
@@ -231,7 +231,7 @@ public class InputController : MonoBehaviour
                 {
                     CPoint tp = new CPoint(mousePosUI);
                     tp.y = CS1.myLD.lastScreenSize.y - tp.y;
-                    nFlags = (CS1.IsCtrlSet || nTouches > 0) ? 8 : 0;
+                    nFlags = (CS1.IsCtrlSet || nTouches > 0) ? CS1.MK_CONTROL : 0;
                     // A multi-finger release is always passed on. A single-finger release is
                     // skipped if the forced release has already been sent.
                     if (!IsOldTouchDone || nTouches > 0)
@@ -244,7 +244,7 @@ public class InputController : MonoBehaviour
                 }
                 else if (nTouches >= 0)
                 {
-                    nFlags = (CS1.IsCtrlSet || nTouches > 0) ? 8 : 0;
+                    nFlags = (CS1.IsCtrlSet || nTouches > 0) ? CS1.MK_CONTROL : 0;
                     CPoint tp = new CPoint(mousePosUI);
                     tp.y = CS1.myLD.lastScreenSize.y - tp.y;
                     CS1.myS1.OnMouseMove(nFlags, tp);
@@ -253,14 +253,14 @@ public class InputController : MonoBehaviour
             }
             else
             {
-                nFlags = (Input.GetKey(KeyCode.LeftControl) ? 8 : 0)
-                        + (Input.GetKey(KeyCode.RightControl) ? 8 : 0)
-                        + (Input.GetKey(KeyCode.LeftShift) ? 4 : 0)
-                        + (CS1.IsCtrlSet ? 8 : 0)
-                        + (Input.GetKey(KeyCode.RightShift) ? 4 : 0)
-                        + (Input.GetMouseButton(0) ? 1 : 0)
-                        + (Input.GetMouseButton(1) ? 2 : 0)
-                        + (Input.GetMouseButton(2) ? 16 : 0);
+                nFlags = (Input.GetKey(KeyCode.LeftControl) ? CS1.MK_CONTROL : 0)
+                        + (Input.GetKey(KeyCode.RightControl) ? CS1.MK_CONTROL : 0)
+                        + (Input.GetKey(KeyCode.LeftShift) ? CS1.MK_SHIFT : 0)
+                        + (CS1.IsCtrlSet ? CS1.MK_CONTROL : 0)
+                        + (Input.GetKey(KeyCode.RightShift) ? CS1.MK_SHIFT : 0)
+                        + (Input.GetMouseButton(0) ? CS1.MK_LBUTTON : 0)
+                        + (Input.GetMouseButton(1) ? CS1.MK_RBUTTON : 0)
+                        + (Input.GetMouseButton(2) ? CS1.MK_MBUTTON : 0);
                 if (isDown)
                 {
                     CPoint tp = new CPoint(Input.mousePosition);
